@@ -15,7 +15,7 @@ public class Shop : MonoBehaviour
 
     public void buyItm1(int x)
     {
-        if (PlayerPrefs.GetInt("coins") > 200)
+        if (PlayerPrefs.GetInt("coins") >= 200)
         {
             PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins")-200);
             PlayerPrefs.SetInt("itm" + x.ToString(), 1);

@@ -44,7 +44,7 @@ public class Upgrade : MonoBehaviour
     public void buySpeed()
     {
    
-        if (PlayerPrefs.GetInt("coins") > PlayerPrefs.GetInt("costSpeed") && PlayerPrefs.GetInt("speedLevel")<11)
+        if (PlayerPrefs.GetInt("coins") >= PlayerPrefs.GetInt("costSpeed") && PlayerPrefs.GetInt("speedLevel")<11)
         {
             PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") - PlayerPrefs.GetInt("costSpeed"));
             PlayerPrefs.SetInt("costSpeed", PlayerPrefs.GetInt("costSpeed") * 2);
@@ -56,7 +56,7 @@ public class Upgrade : MonoBehaviour
     public void buyTime()
     {
 
-        if (PlayerPrefs.GetInt("coins") > PlayerPrefs.GetInt("costTime") && PlayerPrefs.GetInt("timeLevel")<11)
+        if (PlayerPrefs.GetInt("coins") >= PlayerPrefs.GetInt("costTime") && PlayerPrefs.GetInt("timeLevel")<11)
         {
             PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") - PlayerPrefs.GetInt("costTime"));
             PlayerPrefs.SetInt("costTime", PlayerPrefs.GetInt("costTime") * 2);

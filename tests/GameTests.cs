@@ -178,12 +178,12 @@ public class GameTests
     }
 
     [Fact]
-    public void NothingIsBoughtWithCoinsNotAboveThePriceNorPastLevel12()
+    public void NothingIsBoughtWithCoinsBelowThePriceNorPastLevel12()
     {
-        PlayerPrefs.SetInt("coins", 200);
+        PlayerPrefs.SetInt("coins", 199);
         PlayerPrefs.SetInt("costSpeed", 200);
         PlayerPrefs.SetInt("timeLevel", 11);
         Play("press Upgrade buySpeed;press Shop buyItm1 1;press Upgrade buyTime");
-        Assert.Equal((200, 0, 0, 11), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("speedLevel"), PlayerPrefs.GetInt("itm1"), PlayerPrefs.GetInt("timeLevel")));
+        Assert.Equal((199, 0, 0, 11), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("speedLevel"), PlayerPrefs.GetInt("itm1"), PlayerPrefs.GetInt("timeLevel")));
     }
 }
